@@ -175,6 +175,10 @@ public class MissionManager : MonoBehaviour
 		// 0.65 and shows "65 %".
 		playerHealthForeGround.GetComponent<Image>().fillAmount = playerHealthScript.hitPoints / 1000.0f;
 		healthPercentageTextView.text = "" + (int)(playerHealthScript.hitPoints / 10.0f) + " %";
+		// A watched rewarded video (1) or a health purchase (5) revives the player at full health.
+		int rewardedVideoStatus = PlayerPrefs.GetInt("RewardedVideoStatus", 0);
+		if(CurrentMissionState == MissionState.Reviving && (rewardedVideoStatus == 1 || rewardedVideoStatus == 5))
+			onSuccessfulRevive(1000.0f);
 		if(Input.GetKeyDown(KeyCode.Escape))
 		{
 			if(CurrentMissionState == MissionState.Playing)

@@ -349,7 +349,7 @@ namespace Dorderel
 
                 shown = true;
             }
-            else
+            else if (!shown)
             {
                 Debug.Log("DORDEREL: NO Interstitial ready");
             }
