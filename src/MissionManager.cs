@@ -176,8 +176,7 @@ public class MissionManager : MonoBehaviour
 		playerHealthForeGround.GetComponent<Image>().fillAmount = playerHealthScript.hitPoints / 1000.0f;
 		healthPercentageTextView.text = "" + (int)(playerHealthScript.hitPoints / 10.0f) + " %";
 		// A watched rewarded video (1) or a health purchase (5) revives the player at full health.
-		int rewardedVideoStatus = PlayerPrefs.GetInt("RewardedVideoStatus", 0);
-		if(CurrentMissionState == MissionState.Reviving && (rewardedVideoStatus == 1 || rewardedVideoStatus == 5))
+		if(CurrentMissionState == MissionState.Reviving && (PlayerPrefs.GetInt("RewardedVideoStatus", 0) == 1 || PlayerPrefs.GetInt("RewardedVideoStatus", 0) == 5))
 			onSuccessfulRevive(1000.0f);
 		if(Input.GetKeyDown(KeyCode.Escape))
 		{

@@ -84,8 +84,9 @@ public class AdTests : GameTest
 	public void ProvidersAreTriedInOrderThenTheFallbackAndAFailureStillCallsBack()
 	{
 		AdNetworkStandIn[] networks = Ads("FirstServed", false, 0, 0, 1, -1);
-		Assert.Contains("Network0: showing an interstitial", Shows(() => AdvertisementManager.ShowInterstitial(1)));
-		Assert.Contains("Network0: showing an interstitial", Shows(() => AdvertisementManager.ShowInterstitial(1)));
+		string shown = Shows(() => AdvertisementManager.ShowInterstitial(1)) + Shows(() => AdvertisementManager.ShowInterstitial(1));
+		Assert.Equal(3, shown.Split("Network0: showing an interstitial").Length);
+		Assert.DoesNotContain("NO Interstitial ready", shown);
 		networks[0].isReady = false;
 		Assert.Contains("Network1: showing a rewarded video", Shows(() => AdvertisementManager.ShowRewardedVideo(null)));
 		networks[1].isReady = false;

@@ -48,10 +48,16 @@ public class MissionTests : GameTest
 		Assert.Equal(State.Playing, mission.CurrentMissionState);
 		Assert.True(mission.gamePlayObjects.activeSelf);
 
+		mission.isMission1 = true;
+		mission.hoMoveControllerScript = Scenes.Add<Mission1HoMovePause>("HoMove");
+		Behaviour heli = mission.hoMoveControllerScript.heliMoveScript = Scenes.Add<SmoothFollowCS>("Helicopter");
+		Behaviour walk = mission.hoMoveControllerScript.playerMoveScript = Scenes.player.GetComponent<InputControl>();
 		mission.onPause();
 		Assert.Equal(State.Paused, mission.CurrentMissionState);
+		Assert.False(heli.enabled || walk.enabled);
 		mission.onResume();
 		Assert.Equal(State.Playing, mission.CurrentMissionState);
+		Assert.True(heli.enabled && walk.enabled);
 	}
 
 	[Fact]
@@ -243,32 +249,19 @@ public class MissionTests : GameTest
 		GameObject model = Scenes.Make("Model", villain);
 		model.AddComponent<Animator>();
 		Transform muzzle = Scenes.Make("Muzzle", model.transform).transform;
-		System.Action hit;
-		if (kind == "warrior")
+		bool warrior = kind == "warrior";
+		dynamic ai = warrior ? (dynamic)villain.gameObject.AddComponent<Villain2_AI>() : villain.gameObject.AddComponent<Villain3_AI>();
+		dynamic fire = warrior ? (dynamic)muzzle.gameObject.AddComponent<MuzzleFlashControl_Viillain2>() : muzzle.gameObject.AddComponent<MuzzleFlashControl_Viillain3>();
+		ai.m_AnimationPlayer = fire.m_animationComponent = warrior ? (dynamic)model.AddComponent<WarriorAnimation>() : model.AddComponent<SteelAnimation>();
+		ai.managerScript = fire.m_MissionManagerScript = mission;
+		ai.lookTarget = Scenes.player.transform;
+		ai.myHealthBarImage = Scenes.healthBar;
+		ai.bloodPlane = Scenes.Make("Blood", villain, false);
+		fire.muzzleFlashPrefab = Scenes.Make("Flash", null, false);
+		if (!warrior)
 		{
-			var ai = villain.gameObject.AddComponent<Villain2_AI>();
-			var fire = muzzle.gameObject.AddComponent<MuzzleFlashControl_Viillain2>();
-			ai.m_AnimationPlayer = fire.m_animationComponent = model.AddComponent<WarriorAnimation>();
-			ai.managerScript = fire.m_MissionManagerScript = mission;
-			ai.lookTarget = Scenes.player.transform;
-			ai.myHealthBarImage = Scenes.healthBar;
-			ai.bloodPlane = Scenes.Make("Blood", villain, false);
-			fire.muzzleFlashPrefab = Scenes.Make("Flash", null, false);
-			hit = ai.onHit;
-		}
-		else
-		{
-			var ai = villain.gameObject.AddComponent<Villain3_AI>();
-			var fire = muzzle.gameObject.AddComponent<MuzzleFlashControl_Viillain3>();
-			ai.m_AnimationPlayer = fire.m_animationComponent = model.AddComponent<SteelAnimation>();
-			ai.managerScript = fire.m_MissionManagerScript = mission;
-			ai.lookTarget = Scenes.player.transform;
-			ai.myHealthBarImage = Scenes.healthBar;
-			ai.bloodPlane = Scenes.Make("Blood", villain, false);
-			fire.muzzleFlashPrefab = Scenes.Make("Flash", null, false);
 			ai.mGunScript = Scenes.Add<VillainGun>("Gun", villain);
 			ai.mGunScript.gunPrefab = Scenes.Make("GunPickUp", null, false);
-			hit = ai.onHit;
 		}
 		Engine.Run(9f);
 		Assert.Equal(3, model.GetComponent<Animator>().GetInteger("CurrentState"));
@@ -277,9 +270,9 @@ public class MissionTests : GameTest
 		Engine.Run(1f);
 		Assert.Equal(900f, Scenes.player.hitPoints);
 
-		for (int i = 1; i < hits; i++) hit();
+		for (int i = 1; i < hits; i++) ai.onHit();
 		Assert.Equal(State.Playing, mission.CurrentMissionState);
-		hit();
+		ai.onHit();
 		Assert.Equal(State.MissionCompleted, mission.CurrentMissionState);
 		Assert.False(model.GetComponent<Animator>().enabled);
 		Engine.Frame();

@@ -95,7 +95,8 @@ namespace UnityEngine
         }
     }
 
-    // Kept in memory, and written by Save to a plain key-value file that is read back on first use.
+    // Kept in memory, and written by Save (and at quit) to a plain key-value file that is read back on
+    // first use.
     public static class PlayerPrefs
     {
         static readonly string path = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt");
@@ -108,6 +109,8 @@ namespace UnityEngine
                 if (values == null)
                 {
                     values = new Dictionary<string, string>();
+                    // Like the engine, the preferences are written when the program quits.
+                    AppDomain.CurrentDomain.ProcessExit += (sender, args) => Save();
                     if (File.Exists(path))
                     {
                         foreach (string line in File.ReadAllLines(path))
