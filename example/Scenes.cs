@@ -1,6 +1,5 @@
 // The engine's part of the start: the loading scene and the mission scene, built in code with the
 // objects and references that the saved scenes would hold. Art is a blank placeholder with a name.
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Dorderel;
@@ -119,7 +118,7 @@ public static class Scenes
 
 		GameObject ads = Make("AdvertisementManager");
 		Engine.SetField(ads.AddComponent<AdvertisementManager>(), "usePrimesSelector", false);
-		ads.AddComponent<AdNetworkStandIn>();
+		Add<AdNetworkStandIn>("AdNetwork");
 		var store = Add<IAPManager>("IAPManager");
 		store.catalog.Add(new IAPManager.IAP { sku = "PackHealth", localizedPriceString = "$0.99", amount = 1 });
 	}
