@@ -26,12 +26,10 @@ public class Gamplay : MonoBehaviour {
 		
 		timetxt.text = time.ToString();
 
-		// From 1 second left onward, this runs every frame and sets isGameOver to 1.
+		// From 1 second left onward, this runs every frame; Wait sets isGameOver to 1 3.5 seconds later.
 		if(time<=1)
 		{
 			StartCoroutine(Wait());
-
-			PlayerPrefs.SetInt("isGameOver",1);
 		}
 	}
 
@@ -39,6 +37,7 @@ public class Gamplay : MonoBehaviour {
 		
 		yield return new WaitForSeconds(3.5f);
 
+		PlayerPrefs.SetInt("isGameOver",1);
 	}
 	
 }

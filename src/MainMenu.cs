@@ -15,16 +15,18 @@ public class MainMenu : MonoBehaviour {
 	
 	public void BtnController(string btnName)
 	{
-		// btnName is not used. Every button waits 2 seconds, then shows an interstitial ad.
-		StartCoroutine(LoadScene());
+		// Every button waits 2 seconds, shows an interstitial ad, then loads the scene it names.
+		StartCoroutine(LoadScene(btnName));
 		
 	}
-	 IEnumerator LoadScene () {
+	 IEnumerator LoadScene (string sceneName) {
 		
 		yield return new WaitForSeconds(2f);
 
 		Dorderel.AdvertisementManager.ShowInterstitial(1, null, Dorderel.InterstitialKind.Any);
 
 		yield return new WaitForSeconds(0.5f);
+
+		SceneManager.LoadScene(sceneName);
 	}
 }

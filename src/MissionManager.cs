@@ -254,12 +254,15 @@ public class MissionManager : MonoBehaviour
 		{
 			disableActionCamera();
 			activateMainFPS();
+			CancelInvoke("activateMainFPS");
+			CancelInvoke("disableActionCamera");
 		}
 		if(hasVillain == Villain.Yes)
 		{
 			if(villainEntryCamera.activeInHierarchy)
 			{
 				disableVillainEntryObjects();
+				CancelInvoke("disableVillainEntryObjects");
 			}
 		}
 		
@@ -578,6 +581,11 @@ public class MissionManager : MonoBehaviour
 	
 	public void activateMainFPS()
 	{
+		if (isMission1)
+		{
+			enableHeliAndFPSMovement();
+		}
+
 		fps_player.GetComponent<InputControl>().resetAllControls();
 		fps_player.transform.root.gameObject.SetActive(true);
 	}

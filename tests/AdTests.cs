@@ -50,14 +50,17 @@ public class AdTests : GameTest
 	}
 
 	[Fact]
-	public void AMenuButtonShowsAnInterstitialTwoSecondsLater()
+	public void AMenuButtonShowsAnInterstitialThenLoadsItsScene()
 	{
 		Ads("FirstServed", false, 0, 0);
+		Engine.RegisterScene("Play", () => Scenes.Make("Play"));
 		Scenes.Add<MainMenu>("Menu").BtnController("Play");
 		Engine.Run(1.9f);
 		Assert.DoesNotContain("showing an interstitial", log);
 		Engine.Run(0.2f);
 		Assert.Contains("Ad network Network0: showing an interstitial", log);
+		Engine.Run(0.5f);
+		Assert.Equal("Play", Engine.sceneName);
 	}
 
 	[Fact]
@@ -106,8 +109,8 @@ public class AdTests : GameTest
 	public void SequentialAndRandomMediationMoveTheCursor()
 	{
 		Ads("Sequential", false, 0, 0, 1);
-		string shown = string.Concat(Enumerable.Range(0, 3).Select(i => Shows(() => AdvertisementManager.ShowInterstitial(1))));
-		Assert.Matches("Network0.*Network1.*Network0", shown.Replace("\n", " "));
+		string shown = string.Concat(Enumerable.Range(0, 4).Select(i => Shows(() => AdvertisementManager.ShowInterstitial(1))));
+		Assert.Matches("Network0.*Network1.*Network0.*Network1", shown.Replace("\n", " "));
 		shown = string.Concat(Enumerable.Range(0, 3).Select(i => Shows(() => AdvertisementManager.ShowRewardedVideo(null))));
 		Assert.Matches("Network0.*Network1.*Network0", shown.Replace("\n", " "));
 
@@ -131,6 +134,9 @@ public class AdTests : GameTest
 		Engine.Run(0.5f);
 		Assert.Equal(new[] { "rewarded True virtual_currency 1", "interstitial Completed" }, results);
 		Assert.Equal(new[] { AdvertisementManager.PauseMusicMessageID, AdvertisementManager.PauseMusicMessageID, AdvertisementManager.UnpauseMusicMessageID, AdvertisementManager.UnpauseMusicMessageID }, posted);
+
+		MessageManager.main.PostNotification(AdvertisementManager.ShowInterstitialMessageID, new Dictionary<string, object> { { "level", 7 }, { "callback", interstitial } });
+		Assert.Equal("interstitial Failed", results.Last());
 	}
 
 	[Fact]

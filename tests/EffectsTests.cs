@@ -152,6 +152,10 @@ public class EffectsTests : GameTest
 		Engine.Run(57.9f);
 		Assert.Equal(0, PlayerPrefs.GetInt("isGameOver"));
 		Engine.Run(0.2f);
+		Assert.Equal(0, PlayerPrefs.GetInt("isGameOver"));
+		Engine.Run(3.3f);
+		Assert.Equal(0, PlayerPrefs.GetInt("isGameOver"));
+		Engine.Run(0.2f);
 		Assert.Equal(1, PlayerPrefs.GetInt("isGameOver"));
 	}
 }

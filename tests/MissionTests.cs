@@ -48,16 +48,22 @@ public class MissionTests : GameTest
 		Assert.Equal(State.Playing, mission.CurrentMissionState);
 		Assert.True(mission.gamePlayObjects.activeSelf);
 
-		mission.isMission1 = true;
-		mission.hoMoveControllerScript = Scenes.Add<Mission1HoMovePause>("HoMove");
-		Behaviour heli = mission.hoMoveControllerScript.heliMoveScript = Scenes.Add<SmoothFollowCS>("Helicopter");
-		Behaviour walk = mission.hoMoveControllerScript.playerMoveScript = Scenes.player.GetComponent<InputControl>();
+		(Behaviour heli, Behaviour walk) = Mission1(mission);
 		mission.onPause();
 		Assert.Equal(State.Paused, mission.CurrentMissionState);
 		Assert.False(heli.enabled || walk.enabled);
 		mission.onResume();
 		Assert.Equal(State.Playing, mission.CurrentMissionState);
 		Assert.True(heli.enabled && walk.enabled);
+	}
+
+	static (Behaviour, Behaviour) Mission1(MissionManager mission)
+	{
+		mission.isMission1 = true;
+		Mission1HoMovePause hoMove = mission.hoMoveControllerScript = Scenes.Add<Mission1HoMovePause>("HoMove");
+		hoMove.heliMoveScript = Scenes.Add<SmoothFollowCS>("Helicopter");
+		hoMove.playerMoveScript = Scenes.player.GetComponent<InputControl>();
+		return (hoMove.heliMoveScript, hoMove.playerMoveScript);
 	}
 
 	[Fact]
@@ -215,12 +221,15 @@ public class MissionTests : GameTest
 		Scenes.soldier.gameObject.SetActive(false);
 		Engine.Frame();
 		mission.disableEntrySceneObjects();
+		(Behaviour heli, Behaviour walk) = Mission1(mission);
 		mission.enableVillainFightObjects();
 		Engine.Run(3.9f);
 		Assert.True(mission.villainEntryCamera.activeSelf);
+		Assert.False(heli.enabled || walk.enabled);
 		Engine.Run(0.2f);
 		Assert.False(mission.villainEntryCamera.activeSelf);
 		Assert.Equal(mission.playerFightPosition.x, Scenes.player.transform.position.x);
+		Assert.True(heli.enabled && walk.enabled);
 
 		mission.onPause();
 		Engine.Run(10f);

@@ -295,7 +295,12 @@ namespace Dorderel
 
         public static bool ShowInterstitial(int currentLevel = 0, InterstitialCallback callback = null, InterstitialKind kind = InterstitialKind.Any)
         {
-            if (!WillShowInterstitial(currentLevel)) return false;
+            if (!WillShowInterstitial(currentLevel))
+            {
+                // No ad is shown, and the caller still hears so, as when no provider is ready.
+                if (callback != null) callback(AdResult.Failed);
+                return false;
+            }
 
             return _instance._ShowInterstitial(currentLevel, callback, kind);
         }
@@ -355,8 +360,8 @@ namespace Dorderel
             }
 
 
-            // The cursor moves whether or not an ad was shown. Sequential only increments here and
-            // relies on the wrap in the search loop. Random.Range's upper bound is exclusive, and
+            // The cursor moves whether or not an ad was shown. Sequential wraps it here, so it
+            // always stays below the provider count. Random.Range's upper bound is exclusive, and
             // with no providers it yields 0.
             switch (mediationType)
             {
@@ -365,6 +370,7 @@ namespace Dorderel
                     break;
                 case MediationType.Sequential:
                     nextIndexForInterstitial++;
+                    if (nextIndexForInterstitial >= _adManagers.Count) nextIndexForInterstitial = 0;
                     break;
                 case MediationType.Random:
                     nextIndexForInterstitial = Random.Range(0, _adManagers.Count);
@@ -460,7 +466,7 @@ namespace Dorderel
                     break;
                 case MediationType.Sequential:
                     nextIndexForRewarded++;
-                    // Unlike interstitials, this cursor wraps here, so it always stays below the
+                    // As for interstitials, this cursor wraps here, so it always stays below the
                     // provider count.
                     if (nextIndexForRewarded >= _adManagers.Count) nextIndexForRewarded = 0;
                     break;
