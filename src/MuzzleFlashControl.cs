@@ -41,7 +41,7 @@ public class MuzzleFlashControl : MonoBehaviour
 			if(Time.time > currentFire)
 			{
 				currentFire = Time.time + fireRate;
-				GameObject flash = (GameObject)Instantiate(muzzleFlashPrefab, transform.position, transform.rotation);
+				GameObject flash = Instantiate(muzzleFlashPrefab, transform.position, transform.rotation);
 				flash.transform.parent = gameObject.transform;
 				flash.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
 				flash.transform.localEulerAngles = new Vector3(0.0f, 0.0f, 0.0f);

@@ -44,7 +44,7 @@ public class MuzzleFlashControl_Viillain1 : MonoBehaviour
 				// paused, reviving or on another screen.
 				if(m_MissionManagerScript.CurrentMissionState == MissionManager.MissionState.Playing)
 				{
-					GameObject flash = (GameObject)Instantiate(muzzleFlashPrefab, transform.position, transform.rotation);
+					GameObject flash = Instantiate(muzzleFlashPrefab, transform.position, transform.rotation);
 					flash.transform.parent = gameObject.transform;
 					flash.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
 					flash.transform.localEulerAngles = new Vector3(0.0f, 0.0f, 0.0f);

@@ -43,7 +43,7 @@ public class MuzzleFlashControl_Viillain2 : MonoBehaviour
 				// While not Playing the timer still advances, but no flash or damage is produced.
 				if(m_MissionManagerScript.CurrentMissionState == MissionManager.MissionState.Playing)
 				{
-					GameObject flash = (GameObject)Instantiate(muzzleFlashPrefab, transform.position, transform.rotation);
+					GameObject flash = Instantiate(muzzleFlashPrefab, transform.position, transform.rotation);
 					flash.transform.parent = gameObject.transform;
 					flash.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
 					flash.transform.localEulerAngles = new Vector3(0.0f, 0.0f, 0.0f);

@@ -42,7 +42,7 @@ public class MuzzleFlashControl_Viillain3 : MonoBehaviour
 				// Outside Playing the shot slot passes without a flash or damage.
 				if(m_MissionManagerScript.CurrentMissionState == MissionManager.MissionState.Playing)
 				{
-					GameObject flash = (GameObject)Instantiate(muzzleFlashPrefab, transform.position, transform.rotation);
+					GameObject flash = Instantiate(muzzleFlashPrefab, transform.position, transform.rotation);
 					flash.transform.parent = gameObject.transform;
 					flash.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
 					flash.transform.localEulerAngles = new Vector3(0.0f, 0.0f, 0.0f);

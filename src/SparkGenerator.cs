@@ -11,7 +11,7 @@ public class SparkGenerator : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		GameObject flash = (GameObject)Instantiate(bulletTrailPrefab, transform.position, transform.rotation);
+		GameObject flash = Instantiate(bulletTrailPrefab, transform.position, transform.rotation);
 		flash.transform.parent = gameObject.transform;
 		flash.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
 		flash.transform.localEulerAngles = new Vector3(0.0f, 0.0f, 0.0f);
