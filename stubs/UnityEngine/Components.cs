@@ -104,10 +104,10 @@ namespace UnityEngine
     {
         public Vector3 velocity;
 
-        // A push over one physics step of 0.02 s for a body of mass 1.
+        // A push over one physics step (one frame of the engine) for a body of mass 1.
         public void AddForce(Vector3 force)
         {
-            velocity = velocity + force * 0.02f;
+            velocity = velocity + force * Engine.deltaTime;
         }
     }
 
